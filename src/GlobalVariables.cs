@@ -16,6 +16,10 @@ public class GlobalVariables : MonoBehaviour
     /// </summary>
     public static int[] gameStates= new int[]{0,1,2,3,4};
     public static int currentState=-1;
+    public static class GameState
+    {
+        public const int Init = 1;
+    }
     public static bool SoundPref = true;
     public static bool MusicPref = true;
     public static bool noAds = false;
