@@ -91,12 +91,14 @@ namespace GooglePlayGames
 
         public void ShowAchievementsUI()
         {
-            foreach (var a in achievements) Console.WriteLine("[play games] achievement " + a.Key + ": " + a.Value);
+            Console.WriteLine("[play games] achievements UI");
+            foreach (var a in achievements) Console.WriteLine("[play games]   " + a.Key + ": " + a.Value);
         }
 
         public void ShowLeaderboardUI()
         {
-            foreach (var s in scores) Console.WriteLine("[play games] leaderboard " + s.Key + ": " + s.Value);
+            Console.WriteLine("[play games] leaderboard UI");
+            foreach (var s in scores) Console.WriteLine("[play games]   " + s.Key + ": " + s.Value);
         }
     }
 }
