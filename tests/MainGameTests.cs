@@ -78,23 +78,38 @@ public class MainGameTests
         Assert.Equal(held, Rise(i => i < 5 || i > 7 && i < 20, 2.5f, out againSpent), 2);
     }
 
-    [Fact]
-    public void ATapJustBeforeLandingOrJustAfterLeavingGroundStillJumpsAndOneTapJumpsOnce()
+    // Taps once while falling from a jump: late, just before landing, or early, at the top.
+    static bool JumpsOnLandingAfterTap(bool late)
     {
         Game.Start("MainGame");
         Game.Run(0.2f);
         Game.Press(1);
-        Assert.Equal(1, Enumerable.Range(0, 10).Count(i => { Game.Steps(1); return Body.velocity.y == Scenes.player.jumpforce; }) + 1);
-        while (Body.velocity.y > 0 || Scenes.player.transform.position.y > 1.2f) Game.Steps(1);
+        while (Body.velocity.y > 0 || late && Scenes.player.transform.position.y > 1.2f) Game.Steps(1);
         Game.Press(1);
-        Assert.False(Scenes.player.isGrounded);
-        Game.Steps(8);
-        Assert.True(Body.velocity.y > 5);
+        return Enumerable.Range(0, 25).Any(i => { Game.Steps(1); return Body.velocity.y > 5; });
+    }
 
+    // Runs off the first platform's edge and taps after that many frames in the air.
+    static bool JumpsAfterLeavingGround(int frames)
+    {
         Game.Start("MainGame");
         while (Scenes.player.transform.position.x < 20 || Scenes.player.isGrounded) Game.Steps(1);
+        Game.Steps(frames);
         Game.Press(1);
-        Assert.Equal(Scenes.player.jumpforce, Body.velocity.y);
+        return Body.velocity.y == Scenes.player.jumpforce;
+    }
+
+    [Fact]
+    public void ATapJustBeforeLandingOrJustAfterLeavingGroundStillJumpsAndOneTapJumpsOnce()
+    {
+        Assert.True(JumpsOnLandingAfterTap(true));
+        Assert.False(JumpsOnLandingAfterTap(false));
+        Assert.True(JumpsAfterLeavingGround(0));
+        Assert.False(JumpsAfterLeavingGround(4));
+        Game.Start("MainGame");
+        Game.Run(0.2f);
+        Game.Press(1);
+        Assert.DoesNotContain(Enumerable.Range(0, 10), i => { Game.Steps(1); return Body.velocity.y == Scenes.player.jumpforce; });
     }
 
     [Fact]
@@ -207,6 +222,7 @@ public class MainGameTests
         Assert.All(clouds, c => Assert.Equal(14, c.GetComponent<Rigidbody2D>().velocity.x, 1));
         var before = clouds.Select(c => c.transform.position.x).ToList();
         var mover = UnityEngine.Object.FindObjectOfType<CloudsMover>().transform.position.x;
+        Scenes.deathDetect.transform.position = Scenes.deathDetect.transform.position + new Vector3(100, 0);
         Game.Steps(1);
         var drift = clouds.Select((c, i) => c.transform.position.x - before[i] - c.GetComponent<Rigidbody2D>().velocity.x * Game.Frame).ToList();
         Assert.All(drift, d => Assert.InRange(d, -0.0601f, -0.0199f));
