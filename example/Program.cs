@@ -163,9 +163,9 @@ public static class Program
         Play();
     }
 
-    static int Shown(GameObject platform, string tag) { return platform.transform.children.Count(c => c.tag == tag && c.gameObject.activeSelf); }
+    public static int Shown(GameObject platform, string tag) { return platform.transform.children.Count(c => c.tag == tag && c.gameObject.activeSelf); }
 
-    static bool Playing(Sound s) { return s.noLatency ? AndroidNativeAudio.streams.ContainsKey(s.streamId) : s.source.isPlaying; }
+    public static bool Playing(Sound s) { return s.noLatency ? AndroidNativeAudio.streams.ContainsKey(s.streamId) : s.source.isPlaying; }
 
     /// <summary>
     /// The first GameOver: RandomAds, then the continue button's rewarded video. The second: an

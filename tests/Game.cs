@@ -55,9 +55,5 @@ static class Game
 
     public static Sound Sound(string name) { return AudioManager.Instance.sounds.First(s => s.name == name); }
 
-    public static bool Playing(string name)
-    {
-        var s = Sound(name);
-        return s.noLatency ? AndroidNativeAudio.streams.ContainsKey(s.streamId) : s.source.isPlaying;
-    }
+    public static bool Playing(string name) { return Program.Playing(Sound(name)); }
 }

@@ -17,8 +17,6 @@ public class MainGameTests
         return o;
     }
 
-    static int Shown(GameObject platform, string tag) { return platform.transform.children.Count(c => c.tag == tag && c.gameObject.activeSelf); }
-
     // How high a jump rises with Up held on the frames that held() names, and the energy it spends.
     static float Rise(Func<int, bool> held, float energy, out float spent)
     {
@@ -170,7 +168,7 @@ public class MainGameTests
                 var box = p.GetComponent<BoxCollider2D>();
                 Assert.InRange(p.transform.position.x - box.size.x / 2 - lastRight, 2, 4);
                 Assert.InRange(p.transform.position.y - lastY, -1.2f, 1.2f);
-                Assert.InRange(Shown(p, "energypotion"), 1, 2);
+                Assert.InRange(Program.Shown(p, "energypotion"), 1, 2);
                 obstacles.Add(string.Join("", p.transform.children.Where(c => c.tag == "death").Select(c => c.gameObject.activeSelf ? 1 : 0)));
                 lastRight = p.transform.position.x + box.size.x / 2;
                 lastY = p.transform.position.y;
@@ -179,7 +177,7 @@ public class MainGameTests
             foreach (var p in active.Except(now))
             {
                 Assert.True(p.transform.position.x < camera.position.x - 15);
-                Assert.Equal(0, Shown(p, "energypotion"));
+                Assert.Equal(0, Program.Shown(p, "energypotion"));
                 returned++;
             }
             active = now;
@@ -202,7 +200,7 @@ public class MainGameTests
             Assert.False(o.activeSelf);
             Assert.DoesNotContain(o, taken);
             Assert.All(o.GetComponent<EnergyPotion>().potionObjects, potion => Assert.Same(o.transform, potion.transform.parent));
-            Assert.Equal(0, Shown(o, "energypotion"));
+            Assert.Equal(0, Program.Shown(o, "energypotion"));
             o.SetActive(true);
             taken.Add(o);
         }
