@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Monetization;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 
