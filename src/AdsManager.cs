@@ -57,8 +57,7 @@ public class AdsManager : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
 
         // Null when the placement content is not a show-ad type; nothing is shown then.
         if (ad != null)

@@ -30,8 +30,8 @@ public class BGCloudGenerator : MonoBehaviour
     {
         // These values are drawn every frame, even on frames where no cloud is placed.
         distanceBetween = Random.Range(distanceMin, distanceMax);
-        platformSelector = UnityEngine.Random.Range(0,theObjectPools.Length);
-        platformHeight = Random.Range(minHeight.position.y, maxHeight.transform.position.y);
+        platformSelector = Random.Range(0,theObjectPools.Length);
+        platformHeight = Random.Range(minHeight.position.y, maxHeight.position.y);
         
         // Each step moves by half the previous width, half the new width and the gap, so edges sit
         // distanceBetween apart. Example: widths 4 and 6, gap 2 give 2+3+2=7.

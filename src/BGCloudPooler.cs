@@ -15,7 +15,7 @@ public class BGCloudPooler : MonoBehaviour
     {
         pooledObjects = new List<GameObject>();
         for (int i = 0; i < pooledAmount; i++) {  //Ingreso de prefabs en object pooler, atributo seteado en el editor
-            GameObject obj = (GameObject)Instantiate(pooledObject);// Crea el objeto
+            GameObject obj = Instantiate(pooledObject);// Crea el objeto
             obj.SetActive(false); // Lo desactiva
             pooledObjects.Add(obj); // Lo guarda en la lista
         }
@@ -32,7 +32,7 @@ public class BGCloudPooler : MonoBehaviour
         }
         // When nothing is free the pool grows by one, with no upper limit. The new object comes
         // back inactive.
-        GameObject obj = (GameObject)Instantiate(pooledObject); //Si no hay objetos inactivos en la lista lo crea aca
+        GameObject obj = Instantiate(pooledObject); //Si no hay objetos inactivos en la lista lo crea aca
         obj.SetActive(false);
         pooledObjects.Add(obj);
         return obj;

@@ -31,7 +31,7 @@ public class CloudsMover : MonoBehaviour
     void Update()
     {
         distanceBetween = Random.Range(distanceMin, distanceMax);
-        platformHeight = Random.Range(minHeight.position.y, maxHeight.transform.position.y);
+        platformHeight = Random.Range(minHeight.position.y, maxHeight.position.y);
         // Recorriendo las nubes del escenario
         if (transform.position.x < generaionPoint.position.x) {
             // The first inactive cloud is reused.

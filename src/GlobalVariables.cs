@@ -46,7 +46,7 @@ public class GlobalVariables : MonoBehaviour
         //Se verifica la existencia de la key de sonido en la memoria del celular
         if (PlayerPrefs.HasKey("SoundPref")) {
             //hay sonido?
-            SoundPref = PlayerPrefs.GetInt("SoundPref") == 0 ? false : true;
+            SoundPref = PlayerPrefs.GetInt("SoundPref") != 0;
 
         } else {
             //Sonido por defecto ON
@@ -56,7 +56,7 @@ public class GlobalVariables : MonoBehaviour
         //Se verifica la existencia de la key del music en la memoria del celular
         if (PlayerPrefs.HasKey("MusicPref")) {
             //hay musica?
-            MusicPref = PlayerPrefs.GetInt("MusicPref") == 0 ? false : true;
+            MusicPref = PlayerPrefs.GetInt("MusicPref") != 0;
         } else {
             //Musica por defecto ON
             PlayerPrefs.SetInt("MusicPref", MusicPref ? 1 : 0);
@@ -65,7 +65,7 @@ public class GlobalVariables : MonoBehaviour
         //Se verifica la existencia de la key de noAds en la memoria del celular
         if (PlayerPrefs.HasKey("noAds")) {
             //sin anuncios?
-            noAds = PlayerPrefs.GetInt("noAds") == 0 ? false : true;
+            noAds = PlayerPrefs.GetInt("noAds") != 0;
         } else {
             //Anuncios por defecto ON
             PlayerPrefs.SetInt("noAds", noAds ? 1 : 0);

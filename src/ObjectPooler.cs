@@ -15,7 +15,7 @@ public class ObjectPooler : MonoBehaviour
     {
         pooledObjects = new List<GameObject>();
         for (int i = 0; i < pooledAmount; i++) {  //Ingreso de prefabs en object pooler, atributo seteado en el editor
-            GameObject obj = (GameObject)Instantiate(pooledObject);// Crea el objeto
+            GameObject obj = Instantiate(pooledObject);// Crea el objeto
             // Potions start hidden, so PlatformGenerator shows only the ones it picks.
             EnergyPotion energyPotion = obj.GetComponent<EnergyPotion>();
             foreach(GameObject potion in energyPotion.potionObjects){
@@ -35,7 +35,7 @@ public class ObjectPooler : MonoBehaviour
                 return pooledObjects[i];  //Retorna el hijo del prefab pool guardado 
             }
         }
-        GameObject obj = (GameObject)Instantiate(pooledObject); //Si no hay objetos inactivos en la lista lo crea aca
+        GameObject obj = Instantiate(pooledObject); //Si no hay objetos inactivos en la lista lo crea aca
         obj.SetActive(false);
         // New objects get the same hidden-potion state as the prefilled ones.
         EnergyPotion energyPotion = obj.GetComponent<EnergyPotion>();
