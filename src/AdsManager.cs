@@ -74,7 +74,7 @@ public class AdsManager : MonoBehaviour
     }
     IEnumerator ShowBannerWhenReady()
     {
-        while (!Advertisement.IsReady("banner"))
+        while (!Advertisement.IsReady(placementId_banner))
         {
             yield return new WaitForSeconds(0.5f);
         }
