@@ -6,10 +6,10 @@ public class BGCloudGenerator : MonoBehaviour
     public float distanceBetween;
     public float distanceMin;
     public float distanceMax;
-    private float[] platformWidths;
+    private float[] cloudWidths;
     public BGCloudPooler[] theObjectPools; 
-    private int platformSelector;
-    private float platformHeight;
+    private int cloudSelector;
+    private float cloudHeight;
     public Transform minHeight,maxHeight;
 
     public Rigidbody2D playerbody;
@@ -19,9 +19,9 @@ public class BGCloudGenerator : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        platformWidths = new float[theObjectPools.Length];
+        cloudWidths = new float[theObjectPools.Length];
         for (var i=0; i < theObjectPools.Length; i++) {
-            platformWidths[i] = theObjectPools[i].pooledObject.GetComponent<SpriteRenderer>().size.x;
+            cloudWidths[i] = theObjectPools[i].pooledObject.GetComponent<SpriteRenderer>().size.x;
         }
     }
 
@@ -30,24 +30,24 @@ public class BGCloudGenerator : MonoBehaviour
     {
         // These values are drawn every frame, even on frames where no cloud is placed.
         distanceBetween = Random.Range(distanceMin, distanceMax);
-        platformSelector = Random.Range(0,theObjectPools.Length);
-        platformHeight = Random.Range(minHeight.position.y, maxHeight.position.y);
+        cloudSelector = Random.Range(0,theObjectPools.Length);
+        cloudHeight = Random.Range(minHeight.position.y, maxHeight.position.y);
         
         // Each step moves by half the previous width, half the new width and the gap, so edges sit
         // distanceBetween apart. Example: widths 4 and 6, gap 2 give 2+3+2=7.
         if (transform.position.x < generaionPoint.position.x) {
             // Generando nubes en distancias arbitrarias
-            transform.position = new Vector3(transform.position.x + oldwidth/2 + platformWidths[platformSelector]/2 + distanceBetween,platformHeight,transform.position.z);
+            transform.position = new Vector3(transform.position.x + oldwidth/2 + cloudWidths[cloudSelector]/2 + distanceBetween,cloudHeight,transform.position.z);
 
-            // Seleccionando de las lista la nube en index "platformSelector" la genera en base a la distancia de arriba
-            GameObject cloud = theObjectPools[platformSelector].getPooledObject();
+            // Seleccionando de las lista la nube en index "cloudSelector" la genera en base a la distancia de arriba
+            GameObject cloud = theObjectPools[cloudSelector].getPooledObject();
             // The cloud is placed before it is activated, so it never shows at its old position.
             cloud.transform.position = transform.position;
             cloud.transform.rotation = transform.rotation;
             cloud.SetActive(true);
             // The player's speed is copied once at spawn; it is not updated afterwards.
             cloud.GetComponent<Rigidbody2D>().velocity = new Vector2(playerbody.velocity.x, 0);
-            oldwidth = platformWidths[platformSelector];
+            oldwidth = cloudWidths[cloudSelector];
         }
     }
 }

@@ -9,9 +9,9 @@ public class CloudsMover : MonoBehaviour
     public float distanceBetween;
     public float distanceMin;
     public float distanceMax;
-    private float[] platformWidths;
+    private float[] cloudWidths;
     public GameObject[] clouds; // Nubes aka BGCloud
-    private float platformHeight;
+    private float cloudHeight;
     private float oldwidth;
     public Transform minHeight,maxHeight;
 
@@ -21,9 +21,9 @@ public class CloudsMover : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        platformWidths = new float[clouds.Length];
+        cloudWidths = new float[clouds.Length];
         for (var i=0; i < clouds.Length; i++) {
-            platformWidths[i] = clouds[i].GetComponent<SpriteRenderer>().size.x;
+            cloudWidths[i] = clouds[i].GetComponent<SpriteRenderer>().size.x;
         }
     }
 
@@ -31,7 +31,7 @@ public class CloudsMover : MonoBehaviour
     void Update()
     {
         distanceBetween = Random.Range(distanceMin, distanceMax);
-        platformHeight = Random.Range(minHeight.position.y, maxHeight.position.y);
+        cloudHeight = Random.Range(minHeight.position.y, maxHeight.position.y);
         // Recorriendo las nubes del escenario
         if (transform.position.x < generaionPoint.position.x) {
             // The first inactive cloud is reused.
@@ -47,15 +47,15 @@ public class CloudsMover : MonoBehaviour
             if (selectedIndex != -1){
                 // Por cada nube se calcula la posicion en X
                 GameObject cloud = clouds[selectedIndex];
-                // z comes from the cloud, not the generator. platformWidths shares its index with
+                // z comes from the cloud, not the generator. cloudWidths shares its index with
                 // clouds.
-                transform.position = new Vector3(transform.position.x + oldwidth/2 + platformWidths[selectedIndex]/2 + distanceBetween,platformHeight,cloud.transform.position.z);
+                transform.position = new Vector3(transform.position.x + oldwidth/2 + cloudWidths[selectedIndex]/2 + distanceBetween,cloudHeight,cloud.transform.position.z);
 
                 cloud.transform.position = transform.position;
                 cloud.transform.rotation = transform.rotation;
                 cloud.SetActive(true);
                 cloud.GetComponent<Rigidbody2D>().velocity = new Vector2(playerbody.velocity.x, 0);
-                oldwidth = platformWidths[selectedIndex];
+                oldwidth = cloudWidths[selectedIndex];
             }
         }
     }
