@@ -37,14 +37,6 @@ public class Sound
             //Reproduce el clip en el AudioSource
             source.Play();
         }
-        if (noLatency)
-        {
-        }
-        else
-        {
-            //Reproduce el clip en el AudioSource
-            source.Play();
-        }
     }
     public void Stop() {
         // Uses the same path as Play, chosen by noLatency.
